@@ -214,10 +214,13 @@ namespace NasControl
 						return;
 					}
 					if (((arguments.Length == 2) && (MacAddress.IsValid(arguments[0]) == true)) == true) {
-						// The second argument is tried as an IP address before it is tried as a
-						// port. Whichever parse succeeds leaves the other field at its default.
-						if (((IPAddress.TryParse(arguments[1], out this.myIp) == true) || (ushort.TryParse(arguments[1], out this.myPort) == true)) == true) {
+						// The second argument is tried as a port before it is tried as an IP address,
+						// since a bare number such as "7" parses as an IP address too. The port is
+						// kept only when it parses, so either form leaves the other field at its default.
+						bool isPort = ushort.TryParse(arguments[1], out ushort port);
+						if (((isPort == true) || (IPAddress.TryParse(arguments[1], out this.myIp) == true)) == true) {
 							this.myMac = new MacAddress(arguments[0]);
+							this.myPort = (isPort == true) ? port : this.myPort;
 							this.myResult = CheckResult.WakeUp;
 							return;
 						}

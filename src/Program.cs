@@ -17,6 +17,9 @@ namespace NasControl
 		{
 			ArgumentCheck check = ArgumentCheck.Create(args);
 			if (check.Result == CheckResult.Invalid) {
+				if (check.ErrorMessage != null) {
+					Console.WriteLine(check.ErrorMessage);
+				}
 				Console.Write(ArgumentCheck.HelpText);
 				return 1;
 			}
