@@ -37,11 +37,6 @@ namespace NasControl
 			}
 		}
 		
-		public static explicit operator string(MacAddress mac)
-		{
-			return mac.ToString();
-		}
-		
 		public override string ToString()
 		{
 			return BitConverter.ToString(this.myBytes).Replace('-', ':').ToLowerInvariant();

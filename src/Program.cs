@@ -31,7 +31,7 @@ namespace NasControl
 			if (check.Result == CheckResult.RequestHost) {
 				MacAddress mac = MacAddress.FromHostName(check.HostName);
 				if (mac != null) {
-					Console.WriteLine((string)mac);
+					Console.WriteLine(mac);
 					return 1;
 				}
 				Console.WriteLine("Could not retrieve MAC-address from host {0}", check.HostName);
@@ -40,7 +40,7 @@ namespace NasControl
 			if (check.Result == CheckResult.RequestIP) {
 				MacAddress mac = MacAddress.FromIP(check.Ip);
 				if (mac != null) {
-					Console.WriteLine((string)mac);
+					Console.WriteLine(mac);
 					return 1;
 				}
 				Console.WriteLine("Could not retrieve MAC-address from IP-address {0}", check.Ip);

@@ -34,7 +34,7 @@ namespace NasControl.Tests
 			Assert.False(MacAddress.IsValid("0A-1B-2C:3D-4E-5F"));
 			Assert.False(MacAddress.IsValid("0A-1B-2C-3D-4E"));
 			Assert.False(MacAddress.IsValid("0A-1B-2C-3D-4E-5G"));
-			Assert.Equal("0a:1b:2c:3d:4e:5f", (string)new MacAddress("0A-1B-2C-3D-4E-5F"));
+			Assert.Equal("0a:1b:2c:3d:4e:5f", new MacAddress("0A-1B-2C-3D-4E-5F").ToString());
 		}
 		
 		[Fact]
