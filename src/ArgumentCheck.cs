@@ -279,11 +279,11 @@ namespace NasControl
 			return;
 		}
 		
-		private static bool IsHit(string compare, params string[] s)
+		private static bool IsHit(string compare, params string[] switches)
 		{
-			foreach (string str in s) {
+			foreach (string name in switches) {
 				// Matching ignores case, so "-SCAN" and "/Help" are accepted.
-				if (string.Equals(compare, str, StringComparison.InvariantCultureIgnoreCase) == true) {
+				if (string.Equals(compare, name, StringComparison.InvariantCultureIgnoreCase) == true) {
 					return true;
 				}
 			}
