@@ -74,7 +74,7 @@ namespace NasControl.Tests
 		public void ScanAppendsALineForEachAddress()
 		{
 			// Only 127.0.0.1 has a name in the hosts file; any other address would be looked up at
-			// the name server, off loopback. IPRangeTests walk longer ranges.
+			// the name server, off loopback. RuleTests.RangeRunsAcrossTheThirdByte walks a longer range.
 			string path = Path.GetTempFileName();
 			try {
 				Assert.Equal(1, Run(out string output, "-scan", "127.0.0.1", "127.0.0.1", path));
